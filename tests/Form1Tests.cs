@@ -4,12 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using WindowsApplication3;
 using Xunit;
 
 namespace WindowsApplication3.Tests
 {
-	//Each job of the program, through Form1 as it is built and its own private handlers.
+	//Each job of the program, through Form1 as it is built: its private controls, their events and handlers.
 	public class Form1Tests : IDisposable
 	{
 		private Form1 form = new Form1();
@@ -28,7 +27,6 @@ namespace WindowsApplication3.Tests
 		{
 			return (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
 		}
-
 
 		private static string[] Rows(ListView list)
 		{
