@@ -849,6 +849,7 @@ namespace WindowsApplication3
 		{
 
 			if (busy) return;
+			if (ListView3.SelectedItems.Count == 0) return;
 			busy = true;
 			this.Cursor = Cursors.WaitCursor;
 
@@ -879,29 +880,33 @@ namespace WindowsApplication3
 			}
 
 			//megadirty lol , wannabe type coding , never mind asm programmers.
-			if(Overide.Equals(false))
+			try
 			{
-				//Fire away.
-				double[] RefTimes = {4, 8 , 16 , 32 , 64 , 128 , 256 , 512 , 1024 , 2048};
-				foreach(double size in RefTimes)
+				if(Overide.Equals(false))
 				{
-					RunTest(TestPath , (int)size , divs);
+					//Fire away.
+					double[] RefTimes = {4, 8 , 16 , 32 , 64 , 128 , 256 , 512 , 1024 , 2048};
+					foreach(double size in RefTimes)
+					{
+						RunTest(TestPath , (int)size , divs);
+					}
+
+					Log("Sleeping");
+					Bar.Value = 0;
 				}
-
-				Log("Sleeping");
-				Bar.Value = 0;
 			}
+			finally
+			{
+				// Clean up
+				if(Directory.Exists(TestPath).Equals(true))
+					Directory.Delete(TestPath, true);
+
+
 			
-
-			// Clean up
-			if(Directory.Exists(TestPath).Equals(true))
-				Directory.Delete(TestPath, true);
-
-
-			
-			//Yes baby reset cursor.
-			this.Cursor = Cursors.Arrow;
-			busy = false;
+				//Yes baby reset cursor.
+				this.Cursor = Cursors.Arrow;
+				busy = false;
+			}
 
 			
 		}

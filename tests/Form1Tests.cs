@@ -50,9 +50,14 @@ namespace WindowsApplication3.Tests
 				};
 				closer.Start();
 				volume.Selected = true;
-				typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(volume.ListView, new object[] { EventArgs.Empty });
+				ItemActivate(volume.ListView);
 			}
 			return opened;
+		}
+
+		private static void ItemActivate(ListView list)
+		{
+			typeof(ListView).GetMethod("OnItemActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
 		}
 
 		private ListViewItem RootVolume()
@@ -88,6 +93,30 @@ namespace WindowsApplication3.Tests
 		[Fact]
 		public void BenchmarkInUnbufferedMode()
 		{
+			//Mono's list activates on a double-click in its empty part too, with no volume selected.
+			ItemActivate(Get<ListView>("ListView3"));
+			Assert.Empty(Get<ListView>("ListView4").Items);
+			Assert.Empty(Activate(RootVolume()));
+			AssertBenchmarked();
+		}
+
+		[Fact]
+		public void FailedBenchmarkCleansUpAndTheNextOneRuns()
+		{
+			//The test files vanish during the run, as on a volume that goes away: a file open fails.
+			using (Timer vanish = new Timer())
+			{
+				vanish.Interval = 100;
+				vanish.Tick += delegate
+				{
+					vanish.Stop();
+					Array.ForEach(Directory.GetFiles("/SaveToDelete"), File.Delete);
+				};
+				vanish.Start();
+				Assert.Throws<TargetInvocationException>(() => Activate(RootVolume()));
+			}
+			Assert.False(Directory.Exists("/SaveToDelete"));
+			Assert.Equal(Cursors.Arrow, form.Cursor);
 			Assert.Empty(Activate(RootVolume()));
 			AssertBenchmarked();
 		}
