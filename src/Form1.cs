@@ -377,7 +377,7 @@ namespace WindowsApplication3
             this.InfoButton.Size = new System.Drawing.Size(40, 40);
             this.InfoButton.TabIndex = 11;
             this.InfoButton.UseVisualStyleBackColor = false;
-            this.InfoButton.Click += new System.EventHandler(this.button1_Click_1);
+            this.InfoButton.Click += new System.EventHandler(this.InfoButton_Click);
             // 
             // NoCacheBox
             // 
@@ -932,7 +932,7 @@ namespace WindowsApplication3
 			ShowAbout();
 		}
 
-		private void button1_Click_1(object sender, System.EventArgs e)
+		private void InfoButton_Click(object sender, System.EventArgs e)
 		{
 			ShowAbout();
 		}
