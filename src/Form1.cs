@@ -800,7 +800,7 @@ namespace WindowsApplication3
 		private double GetReadSpeed(FileStream fs , int BlockSizeBytes)
 		{
 			//this only needs to be a rough estimate in MB/Sec.
-			long NumFrequency = 0 , StartFrequency = 0 , EndFrequency = 0;
+			long Frequency = 0 , StartCounter = 0 , EndCounter = 0;
 			byte[] ReadBytes = new byte[(int)fs.Length];
 			//calc the total blocks wee need to read.
 			int BlockCount = ((int)fs.Length / BlockSizeBytes);
@@ -811,7 +811,7 @@ namespace WindowsApplication3
 			
 			
 			
-			if(QueryPerformanceCounter(ref StartFrequency) != 0)
+			if(QueryPerformanceCounter(ref StartCounter) != 0)
 			{
 				//start of data.
 				int StartBlock = 0;
@@ -826,8 +826,8 @@ namespace WindowsApplication3
 					StartBlock += BlockSizeBytes;
 				}
 		
-				QueryPerformanceCounter(ref EndFrequency);
-				QueryPerformanceFrequency(ref NumFrequency);
+				QueryPerformanceCounter(ref EndCounter);
+				QueryPerformanceFrequency(ref Frequency);
 
 			}
 
@@ -835,9 +835,9 @@ namespace WindowsApplication3
 			//Subtract Start Value from End Value to get time passed.These numbers are almost certainly
 			//too small to be accurate, but in theory they will scale up linearly, so as long as we
 			//measure several buffer sizes and compare them, we'll get an accurate picture of disk speed.
-			double DiskRead = (EndFrequency - StartFrequency)*1.0/NumFrequency;
+			double secs = (EndCounter - StartCounter)*1.0/Frequency;
 			// Calculate Disk Speed.	
-			Double DiskSpeed = (ReadBytes.Length/DiskRead)/1048576;
+			Double DiskSpeed = (ReadBytes.Length/secs)/1048576;
 			return DiskSpeed;
 
 		}
