@@ -885,10 +885,10 @@ namespace WindowsApplication3
 				if(Overide.Equals(false))
 				{
 					//Fire away.
-					double[] RefTimes = {4, 8 , 16 , 32 , 64 , 128 , 256 , 512 , 1024 , 2048};
-					foreach(double size in RefTimes)
+					int[] BlockSizesKb = {4, 8 , 16 , 32 , 64 , 128 , 256 , 512 , 1024 , 2048};
+					foreach(int size in BlockSizesKb)
 					{
-						RunTest(TestPath , (int)size , divs);
+						RunTest(TestPath , size , divs);
 					}
 
 					Log("Sleeping");
