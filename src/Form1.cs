@@ -706,8 +706,7 @@ namespace WindowsApplication3
 
 			//clean up.
 			double ResultMbPerSec = (Results[0] + Results[1] + Results[2] + Results[3] +Results[4]) / 5 ;
-			double FinalResult = Math.Round(ResultMbPerSec , 3);
-			return FinalResult;
+			return Math.Round(ResultMbPerSec , 3);
 		}
 
 		private double GetWriteSpeed(FileStream FS , int BlockCount , int BlockSizeBytes)
@@ -746,8 +745,7 @@ namespace WindowsApplication3
 
 			Double TotalSizeMB = (BlockSizeBytes * BlockCount)/1048576;
 			Double secs =((EndCounter-StartCounter)*1.0)/Frequency;
-			Double DiskSpeed = TotalSizeMB / secs;
-			return DiskSpeed ;
+			return TotalSizeMB / secs;
 		}
 
 		private double DiskReadTest(string TestDir , int BlockSizeKb)
@@ -793,8 +791,7 @@ namespace WindowsApplication3
 			// Clean up
 			Log("Calculating average read results");
 			double ResultMbPerSec = (Results[0] + Results[1] + Results[2] + Results[3] +Results[4]) / 5 ;
-			double FinalResult = Math.Round(ResultMbPerSec , 3);
-			return FinalResult;
+			return Math.Round(ResultMbPerSec , 3);
 		}
 
 		private double GetReadSpeed(FileStream fs , int BlockSizeBytes)
@@ -837,8 +834,7 @@ namespace WindowsApplication3
 			//measure several buffer sizes and compare them, we'll get an accurate picture of disk speed.
 			double secs = (EndCounter - StartCounter)*1.0/Frequency;
 			// Calculate Disk Speed.	
-			Double DiskSpeed = (ReadBytes.Length/secs)/1048576;
-			return DiskSpeed;
+			return (ReadBytes.Length/secs)/1048576;
 
 		}
 
