@@ -758,7 +758,7 @@ namespace WindowsApplication3
 			//array string with created datafiles.
 			string[] DataFiles = Directory.GetFiles(TestDir , "*.benchdata" ,SearchOption.TopDirectoryOnly);
 			
-			for(int cnt = 0;cnt < 5;cnt++)
+			for(int cnt = 0;cnt < Results.Length;cnt++)
 			{
 				Application.DoEvents();
 				if (WinButton.Checked.Equals(true))
